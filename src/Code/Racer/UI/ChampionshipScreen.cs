@@ -1,7 +1,7 @@
 namespace Code.Racer.UI
 {
     using Code.Racer.Car;
-    using Code.Racer.States;
+    using States;
     using Common.Managers;
     using global::Racer.Level;
     using UnityEngine;

@@ -251,6 +251,8 @@ namespace Code.Racer.UI
 
         private void DisplayAd()
         {
+            var stateMachine = Manager.Get<StateMachineManager>();
+            stateMachine.PushState<AdWindowState>();
         }
 
 

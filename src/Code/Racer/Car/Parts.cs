@@ -1,0 +1,10 @@
+namespace Code.Racer.Car
+{
+    public enum Parts
+    {
+        Engine,
+        Suspension,
+        Wheels,
+        GearBox
+    }
+}

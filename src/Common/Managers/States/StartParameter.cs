@@ -1,0 +1,7 @@
+namespace Common.Managers.States {
+    /// <summary>
+    /// Base of the data that a state is started with.
+    /// </summary>
+    public class StartParameter {
+    }
+}

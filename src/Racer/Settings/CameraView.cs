@@ -1,0 +1,8 @@
+namespace Racer.Settings {
+    public enum CameraView
+    {
+        BehindFar,
+        BehindNear,
+        Front
+    }
+}
