@@ -143,7 +143,7 @@ public class Host
     {
         var active = ActiveObjects();
         var button = active.Select(o => o.GetComponent<Button>())
-            .FirstOrDefault(b => b != null && b.enabled && (b.name == name || Path(b.gameObject).EndsWith("/" + name)));
+            .FirstOrDefault(b => b != null && b.enabled && ("/" + Path(b.gameObject)).EndsWith("/" + name));
         if (button == null)
         {
             button = active.Select(o => o.GetComponent<Text>())

@@ -18,13 +18,12 @@ namespace Code.Racer.UI
 
         private IEnumerator StartCountdown()
         {
-            // Counts down 5 to 1, with each number appearing after a one-second wait. GO therefore
-            // appears about 5 seconds after Start, and the text is blank or unchanged for the
-            // first second.
+            // Counts down 5 to 1, with each number shown for one second. GO therefore appears about
+            // 5 seconds after Start.
             for (var i = raceStartDelay; i > 0; i--)
             {
-                yield return new WaitForSeconds(1f);
                 this.UpdateText(i);
+                yield return new WaitForSeconds(1f);
             }
             // Racing is enabled before GO is shown. The countdown object then removes itself after
             // half a second.
