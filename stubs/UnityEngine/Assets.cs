@@ -51,12 +51,7 @@ namespace UnityEngine
 
     public class TextAsset : Object
     {
-        public TextAsset()
-        {
-            text = "";
-        }
-
-        public TextAsset(string text)
+        internal TextAsset(string text)
         {
             this.text = text;
         }

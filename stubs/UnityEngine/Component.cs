@@ -48,11 +48,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 
     // Every GameObject has one, as its first component. Enumerates its direct children.
@@ -69,11 +64,6 @@ namespace UnityEngine
             set { Engine.SetParent(this, value); }
         }
 
-        public int childCount
-        {
-            get { return children.Count; }
-        }
-
         public Vector3 localScale
         {
             get { return m_LocalScale; }
@@ -84,11 +74,6 @@ namespace UnityEngine
         {
             get { return m_LocalPosition; }
             set { m_LocalPosition = value; }
-        }
-
-        public Transform GetChild(int index)
-        {
-            return children[index];
         }
 
         // Over a snapshot, so children may be moved or destroyed while iterating.

@@ -69,7 +69,6 @@ namespace UnityEngine
             Time.timeScale = 1f;
             Time.s_Time = 0;
             Time.deltaTime = 0f;
-            Time.unscaledDeltaTime = 0f;
             AudioListener.pause = false;
             s_LoadedScenes.Clear();
             s_LoadedScenes.Add(UntitledScene);
@@ -87,7 +86,6 @@ namespace UnityEngine
         public static void Step()
         {
             s_Frame++;
-            Time.unscaledDeltaTime = frameTime;
             Time.deltaTime = frameTime * Time.timeScale;
             Time.s_Time += Time.deltaTime;
 
@@ -156,11 +154,6 @@ namespace UnityEngine
         internal static bool IsLive(GameObject gameObject)
         {
             return !gameObject.destroyed && !Root(gameObject).prefabRoot;
-        }
-
-        internal static bool IsLoaded(int sceneHandle)
-        {
-            return sceneHandle == DontDestroyOnLoadScene || (sceneHandle != 0 && s_LoadedScenes.Contains(sceneHandle));
         }
 
         internal static T[] LiveComponents<T>() where T : Component
@@ -242,11 +235,7 @@ namespace UnityEngine
             }
             try
             {
-                object result = method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
-                if (which == StartMethod && result is IEnumerator routine)
-                {
-                    behaviour.StartCoroutine(routine);
-                }
+                method.Invoke(behaviour, BindingFlags.DoNotWrapExceptions, null, null, null);
             }
             catch (Exception e)
             {
@@ -465,21 +454,13 @@ namespace UnityEngine
             s_SceneOperations.Add(operation);
         }
 
-        // The operations asked before this frame, in order; a load with allowSceneActivation false
-        // holds itself and the ones behind it.
+        // The operations asked before this frame, in order.
         private static void RunSceneOperations()
         {
-            int count = s_SceneOperations.Count;
-            int done = 0;
-            while (done < count)
+            AsyncOperation[] operations = s_SceneOperations.ToArray();
+            s_SceneOperations.Clear();
+            foreach (AsyncOperation operation in operations)
             {
-                AsyncOperation operation = s_SceneOperations[done];
-                if (!operation.unload && !operation.allowSceneActivation)
-                {
-                    operation.progress = 0.9f;
-                    break;
-                }
-                done++;
                 if (operation.unload)
                 {
                     UnloadScene(operation);
@@ -489,7 +470,6 @@ namespace UnityEngine
                     LoadScene(operation.sceneBuildIndex, operation.mode, operation);
                 }
             }
-            s_SceneOperations.RemoveRange(0, done);
         }
 
         private static void LoadScene(int buildIndex, LoadSceneMode mode, AsyncOperation operation)
@@ -527,7 +507,6 @@ namespace UnityEngine
             if (operation != null)
             {
                 operation.isDone = true;
-                operation.progress = 1f;
             }
             SceneManager.RaiseSceneLoaded(scene, mode);
         }
@@ -542,7 +521,6 @@ namespace UnityEngine
                 activeScene = s_LoadedScenes.Count > 0 ? s_LoadedScenes[0] : UntitledScene;
             }
             operation.isDone = true;
-            operation.progress = 1f;
         }
 
         // Immediately, with OnDestroy: live root objects that match.
@@ -561,22 +539,10 @@ namespace UnityEngine
 
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner };
-            coroutine.routines.Push(routine);
+            var coroutine = new Coroutine { owner = owner, routine = routine };
             s_Coroutines.Add(coroutine);
             Advance(coroutine);
             return coroutine;
-        }
-
-        internal static void StopAllCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine coroutine in s_Coroutines.ToArray())
-            {
-                if (ReferenceEquals(coroutine.owner, owner))
-                {
-                    Finish(coroutine);
-                }
-            }
         }
 
         private static void Finish(Coroutine coroutine)
@@ -585,50 +551,26 @@ namespace UnityEngine
             s_Coroutines.Remove(coroutine);
         }
 
-        // Runs the routine up to its next yield. A yielded IEnumerator runs nested inside it.
+        // Runs the routine up to its next yield.
         private static void Advance(Coroutine coroutine)
         {
-            while (!coroutine.done)
+            bool more;
+            try
             {
-                IEnumerator routine = coroutine.routines.Peek();
-                bool more;
-                try
-                {
-                    more = routine.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogException(e);
-                    Finish(coroutine);
-                    return;
-                }
-                if (coroutine.done)
-                {
-                    return;   // stopped from inside
-                }
-                if (!more)
-                {
-                    coroutine.routines.Pop();
-                    if (coroutine.routines.Count == 0)
-                    {
-                        Finish(coroutine);
-                    }
-                    continue;
-                }
-                object yielded = routine.Current;
-                if (yielded is IEnumerator nested)
-                {
-                    coroutine.routines.Push(nested);
-                    continue;
-                }
-                coroutine.waitingFor = yielded;
-                coroutine.yieldFrame = s_Frame;
-                if (yielded is WaitForSeconds wait)
-                {
-                    coroutine.resumeTime = Time.s_Time + wait.seconds;
-                }
+                more = coroutine.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
+                more = false;
+            }
+            if (!more)
+            {
+                Finish(coroutine);
                 return;
             }
+            coroutine.yieldFrame = s_Frame;
+            coroutine.resumeTime = coroutine.routine.Current is WaitForSeconds wait ? Time.s_Time + wait.seconds : Time.s_Time;
         }
 
         private static void RunCoroutines()
@@ -644,23 +586,11 @@ namespace UnityEngine
                 {
                     Finish(coroutine);
                 }
-                else if (coroutine.yieldFrame < s_Frame && IsWaitOver(coroutine))
+                // A wait ends up to 1e-5 s early, for float rounding of the frame deltas; null waits one frame.
+                else if (coroutine.yieldFrame < s_Frame && Time.s_Time >= coroutine.resumeTime - 1e-5)
                 {
                     Advance(coroutine);
                 }
-            }
-        }
-
-        private static bool IsWaitOver(Coroutine coroutine)
-        {
-            switch (coroutine.waitingFor)
-            {
-                case WaitForSeconds _:
-                    return Time.s_Time >= coroutine.resumeTime - 1e-5;   // allows for float rounding of the frame deltas
-                case Coroutine other:
-                    return other.done;
-                default:
-                    return true;   // null or anything else: one frame
             }
         }
     }

@@ -19,11 +19,6 @@ namespace UnityEngine.Events
             m_Listeners.Add(call);
         }
 
-        public void RemoveListener(UnityAction call)
-        {
-            m_Listeners.RemoveAll(l => l.Equals(call));
-        }
-
         // A listener that throws is logged and the others still run.
         public void Invoke()
         {

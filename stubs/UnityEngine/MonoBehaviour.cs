@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine (UnityEngine): MonoBehaviour and coroutines.
 using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -17,18 +16,12 @@ namespace UnityEngine
         {
             return Engine.StartCoroutine(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.StopAllCoroutines(this);
-        }
     }
 
     public sealed class Coroutine
     {
         internal MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> routines = new Stack<IEnumerator>();
-        internal object waitingFor;   // the last yielded value
+        internal IEnumerator routine;
         internal int yieldFrame;
         internal double resumeTime;
         internal bool done;

@@ -57,17 +57,6 @@ namespace UnityEngine
             return Values.ContainsKey(key);
         }
 
-        public static void DeleteAll()
-        {
-            Values.Clear();
-            Write();
-        }
-
-        // Nothing to do: every change is already written.
-        public static void Save()
-        {
-        }
-
         // The whole file at once: written beside it, then moved over it.
         private static void Write()
         {

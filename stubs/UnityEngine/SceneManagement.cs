@@ -38,11 +38,6 @@ namespace UnityEngine.SceneManagement
         {
             get { return handle >= Engine.FirstBuildScene ? handle - Engine.FirstBuildScene : -1; }
         }
-
-        public bool isLoaded
-        {
-            get { return Engine.IsLoaded(handle); }
-        }
     }
 
     public enum LoadSceneMode
@@ -63,10 +58,7 @@ namespace UnityEngine.SceneManagement
 
         public bool isDone { get; internal set; }
 
-        // While false, a queued load waits at progress 0.9 (and the loads behind it wait too).
         public bool allowSceneActivation { get; set; } = true;
-
-        public float progress { get; internal set; }
     }
 
     public static class SceneManager

@@ -3,7 +3,7 @@ namespace UnityEngine
 {
     public static class Time
     {
-        internal static double s_Time;
+        internal static double s_Time;   // scaled game time since Engine.Reset
 
         public static float timeScale { get; set; } = 1f;
 
@@ -14,13 +14,5 @@ namespace UnityEngine
         {
             get { return 0.02f; }
         }
-
-        // Scaled game time since Engine.Reset.
-        public static float time
-        {
-            get { return (float)s_Time; }
-        }
-
-        public static float unscaledDeltaTime { get; internal set; }
     }
 }

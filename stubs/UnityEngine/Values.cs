@@ -78,11 +78,5 @@ namespace UnityEngine
         {
             return minInclusive < maxExclusive ? s_Random.Next(minInclusive, maxExclusive) : minInclusive;
         }
-
-        // Both ends inclusive.
-        public static float Range(float minInclusive, float maxInclusive)
-        {
-            return minInclusive + (float)s_Random.NextDouble() * (maxInclusive - minInclusive);
-        }
     }
 }
