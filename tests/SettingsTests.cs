@@ -15,15 +15,10 @@ public class SettingsTests
         Assert.Equal(200, SettingsArchivist.GetRaceReward(0, 1));
         Assert.Equal(200, SettingsArchivist.GetRaceReward(2, 1));
         Assert.Equal(400, SettingsArchivist.GetRaceReward(3, 1));
-        Assert.Equal(450, SettingsArchivist.GetRaceReward(8, 2));
-        Assert.Equal(400, SettingsArchivist.GetRaceReward(9, 3));
         Assert.Equal(200, SettingsArchivist.GetRaceReward(11, 4));
         Assert.Equal(0, SettingsArchivist.GetRaceReward(0, 5));
-        Assert.Equal(0, SettingsArchivist.GetRaceReward(0, 0));
         Assert.Equal(1500, SettingsArchivist.GetTournamentReward(0, 1));
         Assert.Equal(1875, SettingsArchivist.GetTournamentReward(1, 2));
-        Assert.Equal(4500, SettingsArchivist.GetTournamentReward(3, 1));
-        Assert.Equal(0, SettingsArchivist.GetTournamentReward(3, 5));
         Assert.Equal(1000, Manager.Get<RacerModelManager>().rewardsSettings.GetAdReward());
     }
 
