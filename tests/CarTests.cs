@@ -139,16 +139,21 @@ public class CarTests
     }
 
     [Fact]
-    public void StatBarsArePowerSpeedAndHandlingRaisedATenthPerTier()
+    public void StatBarsArePowerSpeedAndHandlingAndTheUpgradedBarsRaiseThemATenthPerTier()
     {
         var host = Play.Start();
-        Play.Data.playerInfo.allCars[7].partTiers = new[] { UpgradeTier.Tier3, UpgradeTier.Tier2, UpgradeTier.Maxed, UpgradeTier.Tier2 };
+        var hypercar = Play.Data.playerInfo.allCars[7];
+        hypercar.owned = true;
+        hypercar.partTiers = new[] { UpgradeTier.Tier3, UpgradeTier.Tier2, UpgradeTier.Maxed, UpgradeTier.Tier2 };
         host.CarSelection();
-        host.Do("call CarSelection.OnPreviousCar");
+        host.Do("call CarSelection.OnPreviousCar", "click upgradesButton");
         var bars = Object.FindObjectOfType<CarStatsDisplay>();
-        Assert.Equal(430 * 1.2f / 600, bars.accelerationBar.fillAmount, 4);
-        Assert.Equal(300 * 1.1f / 400, bars.speedBar.fillAmount, 4);
-        Assert.Equal((0.78f * 1.3f + 0.71f * 1.1f) / 2, bars.handlingBar.fillAmount, 4);
+        Assert.Equal(430f / 600, bars.accelerationBar.fillAmount, 4);
+        Assert.Equal(300f / 400, bars.speedBar.fillAmount, 4);
+        Assert.Equal((0.78f + 0.71f) / 2, bars.handlingBar.fillAmount, 4);
+        Assert.Equal(430 * 1.2f / 600, bars.upgradedAccelerationBar.fillAmount, 4);
+        Assert.Equal(300 * 1.1f / 400, bars.upgradedSpeedBar.fillAmount, 4);
+        Assert.Equal((0.78f * 1.3f + 0.71f * 1.1f) / 2, bars.upgradedHandlingBar.fillAmount, 4);
     }
 
     [Fact]

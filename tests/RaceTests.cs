@@ -54,6 +54,29 @@ public class RaceTests
     }
 
     [Fact]
+    public void AnAdClosedBeforeItsEndPaysNothingAndLeavesGetMoreCashToTryAgain()
+    {
+        var host = Play.Start();
+        host.RaceOn("Docks");
+        host.FinishRace(3);
+        IntegrationsManager.Instance.rewardedAdWatched = false;
+        try
+        {
+            host.Do("click WatchAdButton");
+            Assert.IsType<RaceOverState>(Play.State);
+            Assert.Equal(200, Play.Data.playerInfo.cash);
+            Assert.Contains("\"cash\":200", PlayerPrefs.GetString("playerInfo"));
+            Assert.Contains("cashLabel: 100", host.Do("call RaceSummary.GetMoreCash", "show"));
+            Assert.Equal(200, Play.Data.playerInfo.cash);
+            Assert.True(Object.FindObjectOfType<RaceOverStateConnector>().getMoreButton.gameObject.activeSelf);
+        }
+        finally
+        {
+            IntegrationsManager.Instance.rewardedAdWatched = true;
+        }
+    }
+
+    [Fact]
     public void RetryRunsTheSameTrackAgain()
     {
         var host = Play.Start();

@@ -1,4 +1,5 @@
 using System.Linq;
+using Bought;
 using Code.Racer;
 using Code.Racer.UI;
 using Racer.Level;
@@ -117,7 +118,7 @@ public class TrackTests
     }
 
     [Fact]
-    public void AfterTheLastChampionshipRaceCarSelectionOpensTheRewardWhichPaysOnceAndAgainForAnAd()
+    public void AfterTheLastChampionshipRaceCarSelectionOpensTheRewardWhichPaysOnceAndAgainForAWatchedAd()
     {
         var host = Play.Start();
         var cup = Play.Data.championships[0];
@@ -134,6 +135,16 @@ public class TrackTests
         Assert.Equal(1600, Play.Data.playerInfo.cash);
         Assert.Equal(3, cup.medals);
         Assert.True(cup.finished && cup.rewardCollected);
+        IntegrationsManager.Instance.rewardedAdWatched = false;
+        try
+        {
+            Assert.Contains("REWARD: 1500$", host.Do("click getMoreButton", "show"));
+            Assert.Equal(1600, Play.Data.playerInfo.cash);
+        }
+        finally
+        {
+            IntegrationsManager.Instance.rewardedAdWatched = true;
+        }
         Assert.Contains("REWARD: 3000$", host.Do("click getMoreButton", "show"));
         Assert.Equal(3100, Play.Data.playerInfo.cash);
         Assert.False(Object.FindObjectOfType<TournamentRewardsStateConnector>().getMoreButton.gameObject.activeSelf);

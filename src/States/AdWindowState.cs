@@ -36,14 +36,14 @@ namespace States
 
         public void OnShowAd()
         {
-            // The reward is paid right after this call returns, without waiting for the ad to
-            // finish.
-            IntegrationsManager.Instance.ShowRewardedAd();
-
-            PlayerData playerData = Manager.Get<PlayerData>();
-            playerData.playerInfo.cash += SettingsArchivist.GetAdReward();
-            // Saved at once so the reward survives the app closing.
-            playerData.Save();
+            // The reward is paid only once the ad has been watched to its end.
+            IntegrationsManager.Instance.ShowRewardedAd(() =>
+            {
+                PlayerData playerData = Manager.Get<PlayerData>();
+                playerData.playerInfo.cash += SettingsArchivist.GetAdReward();
+                // Saved at once so the reward survives the app closing.
+                playerData.Save();
+            });
 
             StateMachineManager sm = Manager.Get<StateMachineManager>();
             sm.PopState();

@@ -64,20 +64,20 @@ namespace States {
 		}
 
         /// <summary>
-        /// Pays the same reward a second time. Hiding the button keeps this to one bonus per
-        /// screen.
+        /// Pays the same reward a second time once the ad has been watched to its end. Hiding the
+        /// button keeps this to one bonus per screen.
         /// </summary>
         public void OnGetMoreButton() {
             var playerData = Manager.Get<Code.Racer.PlayerData>();
             var position = standings.GetPosition(playerData.playerInfo.name);
             var rewardValue = SettingsArchivist.GetTournamentReward(tournament.championshipIndex, position);
 
-            Bought.IntegrationsManager.Instance.ShowRewardedAd();
-
-            playerData.playerInfo.cash += rewardValue;
-            this.connector.getMoreButton.gameObject.SetActive(false);
-            // The label shows the total. For example, a reward of 500 reads "REWARD: 1000$".
-            this.FillReward(2*rewardValue);
+            Bought.IntegrationsManager.Instance.ShowRewardedAd(() => {
+                playerData.playerInfo.cash += rewardValue;
+                this.connector.getMoreButton.gameObject.SetActive(false);
+                // The label shows the total. For example, a reward of 500 reads "REWARD: 1000$".
+                this.FillReward(2*rewardValue);
+            });
         }
 
         public void OnOkButton() {

@@ -4,7 +4,8 @@ using UnityEngine;
 namespace Code.Racer.Car
 {
     /// <summary>
-    /// Turns the values that a car prefab carries, raised by the car's upgrades, into stats from 0 to 1.
+    /// Turns the values that a car prefab carries, as they are or raised by the car's upgrades, into
+    /// stats from 0 to 1.
     /// The limits are above what the best car reaches fully upgraded.
     /// </summary>
     public class CarStatisticsCalculator
@@ -12,6 +13,11 @@ namespace Code.Racer.Car
         private const float maxPower = 600f;
         private const float maxSpeed = 400f;
         private const float maxHandling = 2f;
+
+        public CarStats CalculateBaseStats(GameObject prefab)
+        {
+            return CalculateUpgradedStats(prefab, new CarInfo());
+        }
 
         public CarStats CalculateUpgradedStats(GameObject prefab, CarInfo carInfo)
         {

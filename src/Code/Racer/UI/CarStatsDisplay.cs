@@ -33,7 +33,7 @@ namespace Code.Racer.UI {
             Debug.Log("Car stats update called");
             var carModel = carInfo.model;
             var ingamePrefab = racingCarPrefabs.GetModelById(carModel.id);
-            CarStats stats = carStatisticsCalculator.CalculateUpgradedStats(ingamePrefab, carInfo);
+            CarStats stats = carStatisticsCalculator.CalculateBaseStats(ingamePrefab);
             UpdateStats(stats);
         }
 

@@ -270,14 +270,17 @@ namespace Code.Racer.UI
         {
             var amount = GetRewardAmount();
 
-            IntegrationsManager.Instance.ShowRewardedAd();
-            // The bonus equals one base reward.
-            data.playerInfo.cash += amount;
+            // Paid only once the ad has been watched to its end.
+            IntegrationsManager.Instance.ShowRewardedAd(() =>
+            {
+                // The bonus equals one base reward.
+                data.playerInfo.cash += amount;
 
-            // Hiding the button allows only one bonus per screen.
-            connector.getMoreButton.gameObject.SetActive(false);
-            // The label shows twice the base reward, e.g. 500 becomes 1000.
-            connector.cashLabel.text = (amount * 2).ToString();
+                // Hiding the button allows only one bonus per screen.
+                connector.getMoreButton.gameObject.SetActive(false);
+                // The label shows twice the base reward, e.g. 500 becomes 1000.
+                connector.cashLabel.text = (amount * 2).ToString();
+            });
         }
     }
 }
