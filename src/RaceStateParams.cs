@@ -17,7 +17,6 @@ public class RaceStateParams : StartParameter {
     /// Gives null if the parameter is of any other type.
     /// </summary>
     public static RaceStateParams FromStartParameter(StartParameter parameter){
-        var result = parameter as RaceStateParams;
-        return result;
+        return parameter as RaceStateParams;
     }
 }

@@ -16,7 +16,6 @@ public class TournamentRewardStateParams: StartParameter {
     /// championship.
     /// </summary>
     public static TournamentRewardStateParams FromStartParameter(StartParameter parameter){
-        var result = parameter as TournamentRewardStateParams;
-        return result;
+        return parameter as TournamentRewardStateParams;
     }
 }

@@ -54,8 +54,7 @@ public class ChampionshipStateParams : StartParameter {
     /// Uses an "as" cast, so a parameter of any other type gives null rather than an exception.
     /// </summary>
     public static ChampionshipStateParams FromStartParameter(StartParameter parameter) {
-        var result = parameter as ChampionshipStateParams;
-        return result;
+        return parameter as ChampionshipStateParams;
     }
 }
 }

@@ -56,7 +56,6 @@ public class RaceOverStateParams: StartParameter {
     /// Gives null if the parameter is of any other type.
     /// </summary>
     public static RaceOverStateParams FromStartParameter(StartParameter parameter){
-        var result = parameter as RaceOverStateParams;
-        return result;
+        return parameter as RaceOverStateParams;
     }
 }

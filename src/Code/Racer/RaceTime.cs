@@ -38,7 +38,7 @@ namespace Code.Racer
             // Example: 125 seconds prints as 02:05.
             int mm = seconds / 60;
             int ss = seconds % 60;
-            return string.Format("{0:00}:{1:00}", mm, ss); ;
+            return string.Format("{0:00}:{1:00}", mm, ss);
         }
 
         public int Seconds()

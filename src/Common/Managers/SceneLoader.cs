@@ -38,14 +38,14 @@ namespace Common.Managers {
 
         public void LoadScene(SceneId scene)
         {
-            Debug.Log(string.Format("Loading scene {0}", (SceneId)scene));
+            Debug.Log(string.Format("Loading scene {0}", scene));
 
             StartCoroutine(ActivateSceneWhenLoaded((int)scene));
         }
 
         public void LoadSceneAdditive(SceneId scene)
         {
-            Debug.Log(string.Format("Loading scene {0} additively", (SceneId)scene));
+            Debug.Log(string.Format("Loading scene {0} additively", scene));
 
             // The loading scene removes itself once a later scene has loaded.
             if (scene == SceneId.LoadScene)

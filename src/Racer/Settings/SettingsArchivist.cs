@@ -68,8 +68,7 @@ namespace Racer.Settings {
         internal static int GetTournamentRquirement(int index)
         {
             RacerModelManager rm = Manager.Get<RacerModelManager>();
-            int requirementScore = rm.requirementsSettings.GetTournamentRequirement(index);
-            return requirementScore;
+            return rm.requirementsSettings.GetTournamentRequirement(index);
         }
 
         public static void SavePlayerInfo()
@@ -151,8 +150,7 @@ namespace Racer.Settings {
         private static PlayerInfo PlayerInfoFromPlayerPrefs()
         {
             string playerInfoAsJson = PlayerPrefs.GetString(playerInfoKey);
-            var info = JsonUtility.FromJson<PlayerInfo>(playerInfoAsJson);
-            return info;
+            return JsonUtility.FromJson<PlayerInfo>(playerInfoAsJson);
         }
 
         public static int GetPartUpgradeCost(Parts part, UpgradeTier tier)
