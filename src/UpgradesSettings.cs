@@ -15,7 +15,7 @@ public class UpgradesSettings : ModelModule
 
 	private static void FillPartDescriptions(ModelDescription descriptions, Parts part)
 	{
-		for(int i = 0; i < 3; i++)
+		for(int i = 0; i < (int)UpgradeTier.Maxed; i++)
 		{
 			// Every part gets the same costs: tiers 0, 1 and 2 cost 100, 400 and 900.
 			int cost = (int)(Mathf.Pow(i + 1, 2) * 100);

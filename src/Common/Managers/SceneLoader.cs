@@ -58,8 +58,8 @@ namespace Common.Managers {
         private void UnloadLoadingScene(Scene loadedScene, LoadSceneMode mode)
         {
             Debug.Log("Unloading load scene from scene: " + loadedScene.name + " index: " + loadedScene.buildIndex);
-            // Same index as SceneId.LoadScene; scenes at or below it do not trigger the unload.
-            int loadSceneIndex = 3;
+            // Scenes at or below the loading scene do not trigger the unload.
+            int loadSceneIndex = (int)SceneId.LoadScene;
             if (loadedScene.buildIndex > loadSceneIndex)
             {
                 SceneManager.sceneLoaded -= UnloadLoadingScene;

@@ -82,9 +82,8 @@ namespace Code.Racer.UI
         private void DisplayRaceNumber(ChampionshipStats info)
         {
             var raceNumber = info.currentRaceIndex + 1;
-            // The total of 3 races is fixed here and does not come from the championship data.
             // Index 1 shows "2/3".
-            var textFormatted = string.Format("{0}/{1}", raceNumber, 3);
+            var textFormatted = string.Format("{0}/{1}", raceNumber, ChampionshipStats.racesInChampionship);
             this.race.text = textFormatted;
         }
 
