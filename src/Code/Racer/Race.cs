@@ -218,12 +218,12 @@ namespace Code.Racer
             int carNumber = 0;
             // Range with int bounds excludes the upper bound, so the value is 0 to allCarsCount
             // minus 1.
-            int randomNumberLessThanNum = UnityEngine.Random.Range(0, allCarsCount);           
+            int playerSlot = UnityEngine.Random.Range(0, allCarsCount);           
 
             // The player takes a random slot among the four, 0 to 3; opponents fill the slots
             // before and after it. Example: slot 2 gives opponents 0 and 1, then the player, then
             // opponent 2.
-            for (int i = 0; i < randomNumberLessThanNum; i++)
+            for (int i = 0; i < playerSlot; i++)
             {
                 CreateOponent(carNumber++);
             }
@@ -232,7 +232,7 @@ namespace Code.Racer
 
             // Starting at the player's slot plus one keeps the total at allCarsCount, so opponent
             // numbers run 0 to 2 and predefined opponents need at least three entries.
-            for (int i = randomNumberLessThanNum + 1; i < allCarsCount; i++)
+            for (int i = playerSlot + 1; i < allCarsCount; i++)
             {
                 CreateOponent(carNumber++);
             }
@@ -446,9 +446,9 @@ namespace Code.Racer
             EnableAI(carPrefab);
         }
 
-        private void EnableAI(GameObject oponent)
+        private void EnableAI(GameObject carPrefab)
         {
-            IRDSCarControllerAI driver = IRDSPlaceCars.instance.AddNewAICar(oponent, Color.blue, "R. Lopez", null);
+            IRDSCarControllerAI driver = IRDSPlaceCars.instance.AddNewAICar(carPrefab, Color.blue, "R. Lopez", null);
 
             driver.enabled = true;
 

@@ -40,8 +40,8 @@ namespace Racer.Model
 		{
 			string key = string.Format(raceRewardKey, tier);
 			// Race rewards rise by 200 per tier: tiers 0 to 3 pay 200, 400, 600 and 800.
-			int cost = (tier + 1) * baseRaceReward;
-			descriptions.AddDescription(key, cost);
+			int reward = (tier + 1) * baseRaceReward;
+			descriptions.AddDescription(key, reward);
 		}
 
 		private void FillTournamentsRewards(ModelDescription descriptions)
@@ -56,8 +56,8 @@ namespace Racer.Model
 		{
 			string key = string.Format(tournamentRewardKey, tier);
 			// Tournament rewards are 1500 plus 1000 per tier: 1500, 2500, 3500 and 4500.
-			int cost = tier * baseTournamentPerTierReward + baseTorunamentReward;		
-			descriptions.AddDescription(key, cost);
+			int reward = tier * baseTournamentPerTierReward + baseTorunamentReward;		
+			descriptions.AddDescription(key, reward);
 		}
 
 		private void FillRewardPlaceMultiplier(ModelDescription descriptions)

@@ -143,8 +143,8 @@ namespace Racer.Settings {
 
         private static ChampionshipStats[] ChampionshipInfoFromPlayerPrefs()
         {
-            string trackData = PlayerPrefs.GetString(championshipInfoKey);
-            return JSONHelper.FromJson<ChampionshipStats>(trackData);
+            string championshipData = PlayerPrefs.GetString(championshipInfoKey);
+            return JSONHelper.FromJson<ChampionshipStats>(championshipData);
         }
 
         private static PlayerInfo PlayerInfoFromPlayerPrefs()

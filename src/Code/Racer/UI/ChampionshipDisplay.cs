@@ -110,8 +110,8 @@ namespace Code.Racer.UI
         {
             // A championship counts as locked if its stored locked flag is set or the star
             // requirement is not met; either one is enough.
-            var championshipComplete = this.data.championships[this.championshipDescription.index].locked;
-            return championshipComplete || !this.StarRequirementsMet();
+            var championshipLocked = this.data.championships[this.championshipDescription.index].locked;
+            return championshipLocked || !this.StarRequirementsMet();
         }
 
         private bool StarRequirementsMet()
