@@ -91,8 +91,7 @@ namespace Code.Racer
         {
             var entry = data[index];
             entry.position = position;
-            // The entry is written back, since it may be a value type and changing a copy would
-            // not stick.
+            // The entry is written back, since it is a struct and changing a copy would not stick.
             data[index] = entry;
         }
 

@@ -57,8 +57,8 @@ namespace Code.Racer.UI
         }
 
         /// <summary>
-        /// TournamentResultEntry is written back after being changed, which suggests it is a
-        /// struct; changing the local copy alone would not update the list.
+        /// TournamentResultEntry is a struct, so each entry is written back after being changed;
+        /// changing the local copy alone would not update the list.
         /// </summary>
         private void AssignPlaces(ref List<TournamentResultEntry> standings)
         {
